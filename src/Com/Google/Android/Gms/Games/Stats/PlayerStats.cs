@@ -1,0 +1,27 @@
+namespace Com.Google.Android.Gms.Games.Stats {
+    /// <summary>
+    /// Player statistics from Play Games, with probabilities, percentiles and counters.
+    /// </summary>
+    public interface PlayerStats {
+        float getAverageSessionLength();
+
+        float getChurnProbability();
+
+        int getDaysSinceLastPlayed();
+
+        int getNumberOfPurchases();
+
+        int getNumberOfSessions();
+
+        float getSessionPercentile();
+
+        float getSpendPercentile();
+
+        float getSpendProbability();
+
+        float getHighSpenderProbability();
+
+        float getTotalSpendNext28Days();
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Represents native ad types.
+    /// </summary>
+    public enum NativeAdType
+    {
+        /// <summary>
+        /// Represents custom templates.
+        /// </summary>
+        CustomTemplate = 0,
+    }
+}
