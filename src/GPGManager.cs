@@ -22,18 +22,17 @@ public class GPGManager : MonoBehaviour {
 
 	public void submitScoreOnLeaderboard(int score) {
 		// The flag is stored before the sign-in prompt, so a declined prompt is not shown again.
-		// Once the flag is set, this method reports nothing.
-		if(!wasPromptedGPG()) {
-			if(!Social.localUser.authenticated) {
+		if(!Social.localUser.authenticated) {
+			if(!wasPromptedGPG()) {
 				PlayerPrefsX.SetBool("wasPromptedGPG", true);
 				Social.localUser.Authenticate((bool success) => {
 					if(success) {
 						reportScore(score);
 					}
 				});
-			} else {
-				reportScore(score);
 			}
+		} else {
+			reportScore(score);
 		}
 	}
 

@@ -648,8 +648,9 @@ public class GameManager : MonoBehaviour
 		// Hide all pickable elements
 		GameObject.Find("PickableElementsContainer").GetComponent<PickableElementsManager>().hidePickableElements();
 
-		showGameOverMenu(hasClosedFromButton);
+		// The fuel bar keeps its speed for a revive before showGameOverMenu resets it.
 		fuelBar.GetComponent<FuelBarManager>().destroyTimeBar();
+		showGameOverMenu(hasClosedFromButton);
 		hideHUD();
 
 		// Cleared so an app pause during game over does not open the pause window.

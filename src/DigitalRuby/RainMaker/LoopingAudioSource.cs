@@ -71,8 +71,12 @@ namespace DigitalRuby.RainMaker
                 // Each frame closes a deltaTime fraction of the gap. For example, volume 1, target
                 // 0 and deltaTime 0.02 give 0.98.
                 float newVolume = Mathf.Lerp(AudioSource.volume, TargetVolume, Time.deltaTime);
+                // The fade only closes in on zero, so a fade-out lands there once it is inaudible.
+                if (TargetVolume == 0.0f && newVolume < 0.001f)
+                {
+                    newVolume = 0.0f;
+                }
                 AudioSource.volume = newVolume;
-                // The source stops only when the volume lands exactly on zero.
                 if (newVolume == 0.0f)
                 {
                     AudioSource.Stop();
