@@ -107,8 +107,8 @@ public abstract class GameTest : IDisposable
 	// Flies until the fuel runs out and the game is over.
 	protected void runOutOfFuel()
 	{
-		for (int i = 0; i < 20 && !active("ReviveWindow") && !active("GameOverWindow"); i++) {
-			wait(1f);
+		for (int i = 0; i < 200 && !active("ReviveWindow") && !active("GameOverWindow"); i++) {
+			wait(0.1f);
 		}
 	}
 }

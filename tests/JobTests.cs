@@ -136,6 +136,11 @@ public class JobTests : GameTest
 		wait(1f);
 		Assert.Equal("5", text("CurrentCoinsText"));
 		Assert.False(active(coin + "_1"));
+
+		// The catch pays once.
+		tap(100f, 600f);
+		wait(1f);
+		Assert.Equal("5", text("CurrentCoinsText"));
 	}
 
 	[Fact]
