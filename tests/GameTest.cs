@@ -90,9 +90,13 @@ public abstract class GameTest : IDisposable
 	// Moves right until the saucer stands over an element with that tag.
 	protected void moveToNext(string tag)
 	{
-		do {
+		for (int i = 0; i < 40; i++) {
 			moveRight();
-		} while (elementUnderSaucer() != tag);
+			if (elementUnderSaucer() == tag) {
+				return;
+			}
+		}
+		Assert.Fail("No " + tag + " ahead");
 	}
 
 	// Beams up the next cows ahead, moving past barrels.
