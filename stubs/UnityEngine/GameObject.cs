@@ -73,12 +73,6 @@ namespace UnityEngine
 
 		public Transform transform => gameObject.transform;
 
-		public string tag
-		{
-			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return gameObject.GetComponent<T>();
