@@ -18,9 +18,7 @@ public class CameraManager : MonoBehaviour {
     }
 
     public void moveCamera() {
-        // This shifts from the camera's own x rather than the player's, so every call moves it
-        // offsetX further.
-        transform.DOMoveX(transform.position.x + offsetX, 0.1f);
+        transform.DOMoveX(playerUFO.transform.position.x + offsetX, 0.1f);
     }
 
     public void restartCamera() {

@@ -433,14 +433,14 @@ public class ShopManager : MonoBehaviour {
 	/// Walks the Android installed-package list through JNI and compares exact package names.
 	/// </summary>
 	bool checkPackageAppIsPresent(string package) {
-		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+		using AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+		using AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
 
-		AndroidJavaObject getInstalledPackages = packageManager.Call<AndroidJavaObject>("getInstalledPackages",0);
+		using AndroidJavaObject getInstalledPackages = packageManager.Call<AndroidJavaObject>("getInstalledPackages",0);
 		int size = getInstalledPackages.Call<int>("size");
 		for (int i =0; i < size; i++) {
-			AndroidJavaObject jstr = getInstalledPackages.Call<AndroidJavaObject>("get",i);
+			using AndroidJavaObject jstr = getInstalledPackages.Call<AndroidJavaObject>("get",i);
 			string packageNew = jstr.Get<string>("packageName");
 			if (packageNew.CompareTo(package)==0) {
 				return true;

@@ -79,6 +79,16 @@ public class JobTests : GameTest
 		moveRight();
 		Assert.Equal(2f, saucerX);
 		Assert.Equal(4f, find("Main Camera").transform.position.x);
+
+		// A camera placed one column further left keeps right over the saucer.
+		GameScene.load();
+		find("Main Camera").transform.position = new Vector3(-4f, 0f, -10f);
+		wait(1f);
+		startRun();
+		moveRight();
+		moveRight();
+		Assert.Equal(2f, saucerX);
+		Assert.Equal(2f, find("Main Camera").transform.position.x);
 	}
 
 	[Fact]

@@ -71,9 +71,9 @@ namespace UnityEngine
 
 	// The phone's Java objects, as far as the package manager goes: the current activity, its
 	// package manager, the list of installed packages and each package's name.
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
-		private readonly object value;
+		private object value;
 
 		internal AndroidJavaObject(object value)
 		{
@@ -101,6 +101,12 @@ namespace UnityEngine
 				return (T)value;
 			}
 			throw new ArgumentException("No such Java field: " + fieldName);
+		}
+
+		// Releases the Java reference: the object is of no further use.
+		public void Dispose()
+		{
+			value = null;
 		}
 	}
 
