@@ -155,8 +155,6 @@ public class GameManager : MonoBehaviour
 
 	//---------------------------------
 
-	private static Dictionary<string, int> pf;
-
 	void Start() {
 		// Getting screen size for dynamic UI placement
 		screenWidth = mainCamera.pixelWidth;

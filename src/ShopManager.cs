@@ -50,8 +50,6 @@ public class ShopManager : MonoBehaviour {
 	private const string UFO_7_TAG = "UFO7";
 	private const string UFO_8_TAG = "UFO8";
 
-	private static Dictionary<String, int> ps;
-
 	/// <summary>
 	/// Unlocked list must load before the selection so the button checks see the saved slots.
 	/// </summary>
