@@ -68,7 +68,7 @@ public class AdsManager : MonoBehaviour
 
     public void setInvisibleReviveWindow() {
         // Stop the shrinking bar. With the flag cleared, Update will not close the revive window.
-        DG.Tweening.ShortcutExtensions.DOKill(reviveTimer.transform);
+        reviveTimer.transform.DOKill();
         isVisibleReviveWindow = false;
     }
 

@@ -186,7 +186,7 @@ public class GameManager : MonoBehaviour
 
 		checkIfEnableRain();
 
-		onCompletedHideReviveWindow = new TweenCallback(disableReviveWindow);
+		onCompletedHideReviveWindow = disableReviveWindow;
 	}
 
 	/// <summary>
@@ -235,12 +235,12 @@ public class GameManager : MonoBehaviour
 			mainCamera.GetComponent<GradientBackground>().enabled = false;
 			mainCamera.clearFlags = CameraClearFlags.Skybox;
 
-			cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
+			cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
 
 			//----------------------------------
 			
@@ -272,21 +272,21 @@ public class GameManager : MonoBehaviour
 			if (isRaining) {
 				mainCamera.backgroundColor = rainDaySkyColor;
 
-				cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-				cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-				cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-				cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-				cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-				cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
+				cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+				cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+				cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+				cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+				cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+				cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
 			} else {
 				mainCamera.backgroundColor = daySkyColor;
 
-				cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-				cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-				cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-				cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-				cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-				cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
+				cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+				cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+				cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+				cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+				cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+				cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
 			}
 
 			//-----------------------------
@@ -335,12 +335,12 @@ public class GameManager : MonoBehaviour
 
 	private void setRain(bool enable) {
 		if (enable) {
-			cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-			cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-			cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-			cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-			cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-			cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
+			cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+			cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+			cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+			cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+			cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+			cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
 
 			mainCamera.backgroundColor = rainDaySkyColor;
 
@@ -353,12 +353,12 @@ public class GameManager : MonoBehaviour
 			}
 			rainParticles.GetComponent<ParticleSystem>().Play();
 		} else {
-			cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
+			cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
 
 			mainCamera.backgroundColor = daySkyColor;
 
@@ -449,21 +449,21 @@ public class GameManager : MonoBehaviour
 
 	private void resetToDayTime() {
 		if (isRaining) {
-			cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-			cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-			cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-			cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-			cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
-			cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud") as Sprite;
+			cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+			cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+			cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+			cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+			cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
+			cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_rain_cloud");
 
 			mainCamera.backgroundColor = rainDaySkyColor;
 		} else {
-			cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
-			cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud") as Sprite;
+			cloud1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud2.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud3.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud4.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud5.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
+			cloud6.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Decoration/deco_cloud");
 
 			mainCamera.backgroundColor = daySkyColor;
 		}
@@ -1158,28 +1158,28 @@ public class GameManager : MonoBehaviour
 		creditsButton.SetActive(true);
 
 		if (isVibrationEnabled) {
-			vibrationButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_vibration_enabled_button") as Sprite;
+			vibrationButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_vibration_enabled_button");
 		} else {
-			vibrationButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_vibration_disabled_button") as Sprite;
+			vibrationButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_vibration_disabled_button");
 		}
 
 		if (isSoundEnabled) {
-			soundButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_sound_enabled_button") as Sprite;
+			soundButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_sound_enabled_button");
 		} else {
-			soundButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_sound_disabled_button") as Sprite;
+			soundButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_sound_disabled_button");
 		}
 	}
 
 	public void toggleVibration() {
 		if (isVibrationEnabled) {
 			isVibrationEnabled = false;
-			vibrationButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_vibration_disabled_button") as Sprite;
+			vibrationButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_vibration_disabled_button");
 		} else {
 			isVibrationEnabled = true;
 			// A short buzz confirms that vibration is now on. It is not played when turning it
 			// off.
 			Handheld.Vibrate();
-			vibrationButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_vibration_enabled_button") as Sprite;
+			vibrationButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_vibration_enabled_button");
 		}
 		PlayerPrefsX.SetBool(PLAYER_PREFS_IS_VIBRATION_ENABLED_KEY, isVibrationEnabled);
 	}
@@ -1190,11 +1190,11 @@ public class GameManager : MonoBehaviour
 			GetComponent<AudioSource>().Stop();
 			// Rain audio stops as well, but turning sound back on restarts only the music.
 			rainPrefab.GetComponent<AudioSource>().Stop();
-			soundButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_sound_disabled_button") as Sprite;
+			soundButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_sound_disabled_button");
 		} else {
 			isSoundEnabled = true;
 			GetComponent<AudioSource>().Play();
-			soundButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_sound_enabled_button") as Sprite;
+			soundButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/main_menu_sound_enabled_button");
 		}
 		PlayerPrefsX.SetBool(PLAYER_PREFS_IS_SOUND_ENABLED_KEY, isSoundEnabled);
 	}
@@ -1389,39 +1389,39 @@ public class GameManager : MonoBehaviour
 	private void setUFO() {
 		switch (selectedUFO) {
 			case UFO_1_TAG:
-				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_1") as Sprite;
+				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_1");
 				UFO.GetComponent<Animator>().runtimeAnimatorController  = UFO_1_RTA;
 				break;
 			case UFO_2_TAG:
-				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_2") as Sprite;
+				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_2");
 				UFO.GetComponent<Animator>().runtimeAnimatorController  = UFO_2_RTA;
 				break;
 			case UFO_3_TAG:
-				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_3") as Sprite;
+				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_3");
 				UFO.GetComponent<Animator>().runtimeAnimatorController  = UFO_3_RTA;
 				break;
 			case UFO_4_TAG:
-				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_4") as Sprite;
+				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_4");
 				UFO.GetComponent<Animator>().runtimeAnimatorController  = UFO_4_RTA;
 				break;
 			case UFO_5_TAG:
-				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_5") as Sprite;
+				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_5");
 				UFO.GetComponent<Animator>().runtimeAnimatorController  = UFO_5_RTA;
 				break;
 			case UFO_6_TAG:
-				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_6") as Sprite;
+				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_6");
 				UFO.GetComponent<Animator>().runtimeAnimatorController  = UFO_6_RTA;
 				break;
 			case UFO_7_TAG:
-				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_7") as Sprite;
+				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_7");
 				UFO.GetComponent<Animator>().runtimeAnimatorController  = UFO_7_RTA;
 				break;
 			case UFO_8_TAG:
-				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_8") as Sprite;
+				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_8");
 				UFO.GetComponent<Animator>().runtimeAnimatorController  = UFO_8_RTA;
 				break;
 			default:
-				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_1") as Sprite;
+				UFO.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UFOs/ufo_1");
 				UFO.GetComponent<Animator>().runtimeAnimatorController  = UFO_1_RTA;
 				break;
 		}
