@@ -11,10 +11,10 @@ public class GameManager : MonoBehaviour
 
 	public Camera mainCamera;
 
-	[HeaderAttribute("Blur Camera")]
+	[Header("Blur Camera")]
 	public GameObject blurCamera;
 
-	[HeaderAttribute("Main Menu Elements")]
+	[Header("Main Menu Elements")]
 	public GameObject gameTitle;
 	public GameObject playButton;
 	public GameObject shopButton;
@@ -27,7 +27,7 @@ public class GameManager : MonoBehaviour
 	public GameObject highScoreCounter;
 	public GameObject rateUsWindow;
 
-	[HeaderAttribute("Game Over Elements")]
+	[Header("Game Over Elements")]
 	public GameObject gameOverWindow;
 	public GameObject gameOverLeaderboardButton;
 	public GameObject replayButton;
@@ -38,7 +38,7 @@ public class GameManager : MonoBehaviour
 	public GameObject gameOverBestScoreText;
 	public GameObject gameOverCollectedCoinsText;
 
-	[HeaderAttribute("Game Elements")]
+	[Header("Game Elements")]
 	public GameObject UFO;
 	public GameObject cloud1;
 	public GameObject cloud2;
@@ -47,7 +47,7 @@ public class GameManager : MonoBehaviour
 	public GameObject cloud5;
 	public GameObject cloud6;
 
-	[HeaderAttribute("HUD Elements")]
+	[Header("HUD Elements")]
 	public GameObject currentScoreText;
 	public GameObject currentCoinsText;
 	public GameObject fuelBar;
@@ -55,13 +55,13 @@ public class GameManager : MonoBehaviour
 	public GameObject fuelBarBackground;
 	public GameObject levelIndicator;
 
-	[HeaderAttribute("Pause Elements")]
+	[Header("Pause Elements")]
 	public GameObject pauseWindow;
 	public GameObject pauseCurrentScore;
 	public GameObject pauseButton;
 	public GameObject resumeButton;
 
-	[HeaderAttribute("Shop Elements")]
+	[Header("Shop Elements")]
 	public GameObject backButton;
 	public GameObject leftUFOButton;
 	public GameObject rightUFOButton;
@@ -70,13 +70,13 @@ public class GameManager : MonoBehaviour
 	public GameObject buyFacebookButton;
 	public GameObject selectUFOButton;
 
-	[HeaderAttribute("Revive Elements")]
+	[Header("Revive Elements")]
 	public GameObject reviveWindow;
 
-	[HeaderAttribute("Credits Elements")]
+	[Header("Credits Elements")]
 	public GameObject creditsWindow;
 
-	[HeaderAttribute("Tutorial Elements")]
+	[Header("Tutorial Elements")]
 	public GameObject tutorialAbduct;
 	public GameObject tutorialMove;
 	public GameObject tutorialBarrel;
@@ -85,15 +85,15 @@ public class GameManager : MonoBehaviour
 	public GameObject tutorialHorizontalSeparator;
 	public GameObject tutorialButton;
 
-	[HeaderAttribute("Night Elements")]
+	[Header("Night Elements")]
 	public GameObject nightCameraLayer;
 	public GameObject fireflies;
 
-	[HeaderAttribute("Rain Prefab")]
+	[Header("Rain Prefab")]
 	public GameObject rainPrefab;
 	public GameObject rainParticles;
 
-	[HeaderAttribute("Google Analytics")]
+	[Header("Google Analytics")]
 	public GoogleAnalyticsV4 googleAnalytics;
 
 	private int currentScoreCounter;
