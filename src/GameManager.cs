@@ -1263,10 +1263,10 @@ public class GameManager : MonoBehaviour
 	private void getPlayedGames() {
 		if (PlayerPrefs.HasKey(PLAYER_PREFS_PLAYED_GAMES_KEY)) {
 			int value = 0;
-			bool isDisplayRate = false;
+			bool hasRatedGame = false;
 
 			value = PlayerPrefs.GetInt(PLAYER_PREFS_PLAYED_GAMES_KEY);
-			isDisplayRate = PlayerPrefsX.GetBool(PLAYER_PREFS_X_HAS_RATED_GAME_KEY);
+			hasRatedGame = PlayerPrefsX.GetBool(PLAYER_PREFS_X_HAS_RATED_GAME_KEY);
 			// Counts launches, not runs: this runs once per Start. The first launch stores 1, so
 			// the rate prompt appears on the 5th, 10th and 20th launch unless the player has
 			// already rated.
@@ -1275,7 +1275,7 @@ public class GameManager : MonoBehaviour
 
 			// Mostrar ventada para puntuar
 			if (value == 5 || value == 10 || value == 20) {
-				if (!isDisplayRate) {
+				if (!hasRatedGame) {
 					showRateWindow();
 				}
 			}
@@ -1472,15 +1472,15 @@ public class GameManager : MonoBehaviour
 		AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
 		var obj_PackageManager = obj_Activity.Call<AndroidJavaObject>("getPackageManager");
-		AndroidJavaObject obj_PackageInfo =
+		AndroidJavaObject obj_InstalledPackages =
 			obj_PackageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);
 
-		int PackageInfoCount = obj_PackageInfo.Call<int>("size");
+		int PackageInfoCount = obj_InstalledPackages.Call<int>("size");
 
 	    for(int i = 0; i < PackageInfoCount; i++){
-	        AndroidJavaObject jo_PackageInfo = obj_PackageInfo.Call<AndroidJavaObject>("get",i);
-	        string pna = jo_PackageInfo.Get<string>("packageName");
-	        if ( pna.CompareTo(package) == 0 ) {
+	        AndroidJavaObject jo_PackageInfo = obj_InstalledPackages.Call<AndroidJavaObject>("get",i);
+	        string packageName = jo_PackageInfo.Get<string>("packageName");
+	        if ( packageName.CompareTo(package) == 0 ) {
 				return true;
 			}
 	    }

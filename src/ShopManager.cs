@@ -383,9 +383,7 @@ public class ShopManager : MonoBehaviour {
 
 		if (currentShowedUFO.Equals (UFO_2_TAG)) {
 
-			// Despite its name, this flag only stops the loop after the first empty slot is
-			// filled.
-			bool isPackageInstalled = false;
+			bool isUnlocked = false;
 
 			if (checkPackageAppIsPresent ("com.facebook.katana")) {
 				Application.OpenURL ("fb://page/1000000000000001");
@@ -395,11 +393,11 @@ public class ShopManager : MonoBehaviour {
 
 			// UFO2 is unlocked as soon as the page is opened, whether or not the app was found.
 			for (int i = 0; i < unlockedUFOS.Length; i++) {
-				if(unlockedUFOS[i].Equals(string.Empty) && !isPackageInstalled){
+				if(unlockedUFOS[i].Equals(string.Empty) && !isUnlocked){
 					unlockedUFOS[i] = currentShowedUFO;
 					changeSelectedUFOTag ();
 					checkButtonsVisibility ();
-					isPackageInstalled = true;
+					isUnlocked = true;
 				}
 			}
 
@@ -431,16 +429,16 @@ public class ShopManager : MonoBehaviour {
 	/// Walks the Android installed-package list through JNI and compares exact package names.
 	/// </summary>
 	bool checkPackageAppIsPresent(string package) {
-		using AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-		using AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+		using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		using AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 
-		using AndroidJavaObject getInstalledPackages = packageManager.Call<AndroidJavaObject>("getInstalledPackages",0);
-		int size = getInstalledPackages.Call<int>("size");
+		using AndroidJavaObject installedPackages = packageManager.Call<AndroidJavaObject>("getInstalledPackages",0);
+		int size = installedPackages.Call<int>("size");
 		for (int i =0; i < size; i++) {
-			using AndroidJavaObject jstr = getInstalledPackages.Call<AndroidJavaObject>("get",i);
-			string packageNew = jstr.Get<string>("packageName");
-			if (packageNew.CompareTo(package)==0) {
+			using AndroidJavaObject packageInfo = installedPackages.Call<AndroidJavaObject>("get",i);
+			string packageName = packageInfo.Get<string>("packageName");
+			if (packageName.CompareTo(package)==0) {
 				return true;
 			}
 		}
