@@ -60,18 +60,16 @@ public class GPGManager : MonoBehaviour {
 		if(!Social.localUser.authenticated) {
 			Social.localUser.Authenticate((bool success) => {
 				if(success) {
-					int previousScore = 0;
 					if(PlayerPrefs.HasKey(PLAYER_PREFS_HIGH_SCORE_KEY)) {
-						previousScore = PlayerPrefs.GetInt(PLAYER_PREFS_HIGH_SCORE_KEY);
+						int previousScore = PlayerPrefs.GetInt(PLAYER_PREFS_HIGH_SCORE_KEY);
 						reportScore(previousScore);
 					}
 					Social.ShowLeaderboardUI();
 				}
 			});
 		} else {
-			int previousScore = 0;
 			if(PlayerPrefs.HasKey(PLAYER_PREFS_HIGH_SCORE_KEY)) {
-				previousScore = PlayerPrefs.GetInt(PLAYER_PREFS_HIGH_SCORE_KEY);
+				int previousScore = PlayerPrefs.GetInt(PLAYER_PREFS_HIGH_SCORE_KEY);
 				reportScore(previousScore);
 			}
 			Social.ShowLeaderboardUI();

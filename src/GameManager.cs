@@ -1262,11 +1262,8 @@ public class GameManager : MonoBehaviour
 
 	private void getPlayedGames() {
 		if (PlayerPrefs.HasKey(PLAYER_PREFS_PLAYED_GAMES_KEY)) {
-			int value = 0;
-			bool hasRatedGame = false;
-
-			value = PlayerPrefs.GetInt(PLAYER_PREFS_PLAYED_GAMES_KEY);
-			hasRatedGame = PlayerPrefsX.GetBool(PLAYER_PREFS_X_HAS_RATED_GAME_KEY);
+			int value = PlayerPrefs.GetInt(PLAYER_PREFS_PLAYED_GAMES_KEY);
+			bool hasRatedGame = PlayerPrefsX.GetBool(PLAYER_PREFS_X_HAS_RATED_GAME_KEY);
 			// Counts launches, not runs: this runs once per Start. The first launch stores 1, so
 			// the rate prompt appears on the 5th, 10th and 20th launch unless the player has
 			// already rated.
@@ -1430,9 +1427,7 @@ public class GameManager : MonoBehaviour
 	//---------------
 
 	public void shareScoreOnTwitter() {
-		int score = currentScoreCounter;
-
-		textToTweet = "HOLY COW! I've just abducted " + score + " cows in #AlienThief! Can you beat me?" + " " + "@PelvoRa" + " " + "https://play.google.com/store/apps/details?id=com.pelvora.alienthief";
+		textToTweet = "HOLY COW! I've just abducted " + currentScoreCounter + " cows in #AlienThief! Can you beat me?" + " " + "@PelvoRa" + " " + "https://play.google.com/store/apps/details?id=com.pelvora.alienthief";
 
 		// The text and language are URL-escaped so spaces, # and @ survive in the query string.
 		urlToOpen = "http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(textToTweet) + "&lang=" + WWW.EscapeURL("EN");

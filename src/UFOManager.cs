@@ -177,7 +177,6 @@ public class UFOManager : MonoBehaviour {
 	/// element in the second row.
 	/// </summary>
 	private void abductObject(){
-		float coin1XPosition = 0f;
 		UFOBeam.SetActive (true);
 		if(GameObject.Find ("GameManager").GetComponent<GameManager> ().getIsSoundEnabled()){
 			UFOBeam.GetComponent<AudioSource>().Play();
@@ -187,7 +186,7 @@ public class UFOManager : MonoBehaviour {
 		foreach (GameObject element in pickableElements1) {
 			// Exact float equality: elements and the saucer must land on identical x values.
 			if (element.transform.position.x == transform.position.x) {
-				coin1XPosition = GameObject.Find ("CoinsManager").GetComponent<CoinsManager> ().getCoin1XPosition ();
+				float coin1XPosition = GameObject.Find ("CoinsManager").GetComponent<CoinsManager> ().getCoin1XPosition ();
 				if (transform.position.x == coin1XPosition) {
 					GameObject.Find ("CoinsManager").GetComponent<CoinsManager> ().showCoin1 ();
 					// Enables a coin catch on the next left tap, which takes the place of another
@@ -207,8 +206,7 @@ public class UFOManager : MonoBehaviour {
 	}
 		
 	private void abductCoin(){
-		float coin1XPosition = 0f;
-		coin1XPosition = GameObject.Find ("CoinsManager").GetComponent<CoinsManager> ().getCoin1XPosition ();
+		float coin1XPosition = GameObject.Find ("CoinsManager").GetComponent<CoinsManager> ().getCoin1XPosition ();
 		if (transform.position.x == coin1XPosition) {
 			UFOBeam.SetActive (true);
 			GameObject.Find ("CoinsManager").GetComponent<CoinsManager> ().catchCoin1 ();
