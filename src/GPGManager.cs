@@ -5,7 +5,7 @@ using GooglePlayGames.BasicApi;
 public class GPGManager : MonoBehaviour {
 
 	private const string PLAYER_PREFS_HIGH_SCORE_KEY = "highScore";
-	string leaderboardID = "YOUR_LEADERBOARD_ID";
+	string leaderboardID = GPGSIds.leaderboard_top;
 	// Use this for initialization
 	void Start () {
 		// Activation routes Unity's Social API to Play Games. It must run before any Social call
