@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Collections.Generic;
-using System;
 
 /// <summary>
 /// Shop screen for UFO skins: unlocked tags, the selected tag and the coin balance persist in
